@@ -1,0 +1,23 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Named start in lowercase, so Unity never calls it as Start and the 20-second destroy does not
+/// run by itself.
+/// </summary>
+[Serializable]
+public class Triggerer : MonoBehaviour
+{
+	public virtual void  start (){
+		Destroy(gameObject, 20);
+	}
+	
+	public virtual void  OnTriggerEnter2D (Collider2D triggerer){
+		// Half the time, hitting the trigger named ObstaclesTrigger makes this body kinematic, so
+		// physics stops moving it.
+		if (triggerer.transform.name == "ObstaclesTrigger" && !(UnityEngine.Random.Range(0, 2f) <= 1)) rigidbody2D.isKinematic = true;
+	}
+	
+	public virtual void  Main (){
+	}
+}
