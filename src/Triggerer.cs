@@ -1,14 +1,10 @@
 using UnityEngine;
 using System;
 
-/// <summary>
-/// Named start in lowercase, so Unity never calls it as Start and the 20-second destroy does not
-/// run by itself.
-/// </summary>
 [Serializable]
 public class Triggerer : MonoBehaviour
 {
-	public virtual void  start (){
+	public virtual void  Start (){
 		Destroy(gameObject, 20);
 	}
 	
