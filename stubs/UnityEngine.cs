@@ -304,7 +304,7 @@ namespace UnityEngine {
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++) for (int j = i + 1; j < colliders.Count; j++) {
 				Collider2D a = colliders[i], b = colliders[j];
-				if (!a || !b || a.rigidbody2D == null && b.rigidbody2D == null || !Touching(a.transform, b.transform)) continue;
+				if (!a || !b || !Touching(a.transform, b.transform)) continue;
 				bool trigger = a.isTrigger || b.isTrigger;
 				if (!trigger) {
 					Rest(a.transform, b.transform);
