@@ -287,7 +287,7 @@ namespace UnityEngine {
 
 		// A falling body that meets a solid box from above rests on its top.
 		static void Rest (Transform a, Transform b){
-			var body = a.gameObject.GetComponent<Rigidbody2D>();
+			var body = a.rigidbody2D;
 			if (body == null || body.isKinematic || body.velocity.y > 0 || a.position.y <= b.position.y + b.localScale.y / 2) return;
 			a.position.y = b.position.y + (b.localScale.y + a.localScale.y) / 2;
 			body.velocity.y = 0;
