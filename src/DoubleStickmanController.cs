@@ -32,6 +32,7 @@ public class DoubleStickmanController : MonoBehaviour
 	private bool hasMadeGround;
 	private Vector2 fp;
 	private Vector2 lp;
+	private int finger = -1;
 	private bool allow = true;
 	private int allowJump;
 	private bool isDown;
@@ -74,13 +75,17 @@ public class DoubleStickmanController : MonoBehaviour
 			int i = 0;
 			Touch[] touches = Input.touches;
 			for (; i < touches.Length; i++) {
-				if (touches[i].phase == TouchPhase.Began) {
+				// Each player keeps the start point and finger of a touch that begins in its own
+				// half (the upper half when viewportrect is 0, the lower half when it is 1) and
+				// lets go of the finger when it begins anew.
+				if (touches[i].phase == TouchPhase.Began && touches[i].fingerId == finger) finger = -1;
+				if (touches[i].phase == TouchPhase.Began && (viewportrect == 0 && touches[i].position.y > Screen.height / 2 || viewportrect == 1 && !(touches[i].position.y >= Screen.height / 2))) {
 					fp = touches[i].position;
 					lp = touches[i].position;
+					finger = touches[i].fingerId;
 				}
-				// Only swipes that start in this player's half count: the upper half when
-				// viewportrect is 0, the lower half when it is 1.
-				if (touches[i].phase == TouchPhase.Moved) if (viewportrect == 0 && fp.y > Screen.height / 2 || viewportrect == 1 && !(fp.y >= Screen.height / 2)) {
+				// Only that finger's swipes count.
+				if (touches[i].phase == TouchPhase.Moved && touches[i].fingerId == finger) if (viewportrect == 0 && fp.y > Screen.height / 2 || viewportrect == 1 && !(fp.y >= Screen.height / 2)) {
 					Debug.Log(RuntimeServices.op_Addition("Move in VPR", viewportrect));
 					lp = touches[i].position;
 					// A finger more than 40 pixels above its start point is an upward swipe and

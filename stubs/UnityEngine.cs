@@ -186,6 +186,7 @@ namespace UnityEngine {
 	public struct Touch {
 		public Vector2 position;
 		public TouchPhase phase;
+		public int fingerId;
 	}
 
 	// The host sets these for the next frame.

@@ -180,6 +180,16 @@ public class GameTests {
 		Do("up", "run 2", "touch 400 100", "run 0.1", "move 400 200", "run 0.1");
 		Assert.Equal(21, upper.position.y);
 		Assert.True(lower.position.y > 1.3f);
+		// In a new game both players swipe up at once, each in its own half.
+		upper = Begin(two: true);
+		lower = GameObject.Find("Player1").transform;
+		Do("touch 400 100", "run 0.5", "up", "run 0.1");
+		Input.touches = new[] { new Touch { position = new Vector2(400, 300) }, new Touch { position = new Vector2(400, 100), fingerId = 1 } };
+		Engine.Frame(1 / 60f);
+		Input.touches = new[] { new Touch { position = new Vector2(400, 400), phase = TouchPhase.Moved }, new Touch { position = new Vector2(400, 200), phase = TouchPhase.Moved, fingerId = 1 } };
+		Engine.Frame(1 / 60f);
+		Do("run 0.1");
+		Assert.True(upper.position.y > 21.3f && lower.position.y > 1.3f);
 	}
 
 	[Fact]
