@@ -18,7 +18,7 @@ public class DoubleStickmanController : MonoBehaviour
 	public int stopmovespeed;
 	public GameObject oldground;
 	public GameObject newground;
-	private GameObject xyz;
+	private GameObject movedGround;
 	public float orgheight = 480f;
 	public float orgwidth = 854f;
 	private Vector3 scale;
@@ -107,9 +107,9 @@ public class DoubleStickmanController : MonoBehaviour
 				Vector3 groundPosition = oldground.transform.position;
 				groundPosition.x = groundX;
 				oldground.transform.position = groundPosition;
-				xyz = oldground;
+				movedGround = oldground;
 				oldground = newground;
-				newground = xyz;
+				newground = movedGround;
 				hasMadeGround = true;
 				saveposition = transform.position;
 			}
