@@ -103,9 +103,8 @@ public class DoubleStickmanController : MonoBehaviour
 			// Past x mod 100 = 80, the ground piece behind is moved 200 units ahead and the two
 			// pieces swap roles. For example, at x = 81 with the old piece at 0, it moves to 200.
 			if (Mathf.FloorToInt(transform.position.x) % 100 > 80 && !hasMadeGround) {
-				float groundX = oldground.transform.position.x + 200;
 				Vector3 groundPosition = oldground.transform.position;
-				groundPosition.x = groundX;
+				groundPosition.x += 200;
 				oldground.transform.position = groundPosition;
 				movedGround = oldground;
 				oldground = newground;
@@ -121,18 +120,16 @@ public class DoubleStickmanController : MonoBehaviour
 	
 	public virtual IEnumerator Down (){
 		allow = false;
-		float halfHeight = transform.localScale.y * 0.5f;
 		Vector3 shrunkScale = transform.localScale;
-		shrunkScale.y = halfHeight;
+		shrunkScale.y *= 0.5f;
 		transform.localScale = shrunkScale;
 		// The duck lasts longer at lower speed: 0.5 seconds at speed 10, 0.25 seconds at speed 20.
 		yield return new WaitForSeconds(0.5f * (10 / moveSpeed));
 		allow = true;
 		// The full height is restored by doubling, so it only matches the starting scale if
 		// nothing else changed the scale during the duck.
-		float fullHeight = transform.localScale.y * 2;
 		Vector3 restoredScale = transform.localScale;
-		restoredScale.y = fullHeight;
+		restoredScale.y *= 2;
 		transform.localScale = restoredScale;
 	}
 	
@@ -141,7 +138,7 @@ public class DoubleStickmanController : MonoBehaviour
 			if (hasStarted) {
 				// Every levelSeconds the speed rises by 1 and the level by 1, until moveSpeed
 				// exceeds stopmovespeed.
-				yield return new WaitForSeconds((float) levelSeconds);
+				yield return new WaitForSeconds(levelSeconds);
 				if (!(moveSpeed > stopmovespeed)) {
 					moveSpeed += 1;
 					level++;

@@ -15,13 +15,11 @@ public class Follow : MonoBehaviour
 	}
 	
 	public virtual void  Update (){
-		float newX = follow.position.x + xdif;
 		Vector3 xPosition = transform.position;
-		xPosition.x = newX;
+		xPosition.x = follow.position.x + xdif;
 		transform.position = xPosition;
-		float newY = follow.position.y + ydif;
 		Vector3 yPosition = transform.position;
-		yPosition.y = newY;
+		yPosition.y = follow.position.y + ydif;
 		transform.position = yPosition;
 	}
 	

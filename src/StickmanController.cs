@@ -78,9 +78,8 @@ public class StickmanController : MonoBehaviour
 			// the ground just before the jump force applies.
 			if (!(fp.y - lp.y >= -60) && allow && allowJump != 0) {
 				rigidbody2D.AddForce(Vector3.up * forcePower);
-				float liftedY = transform.position.y + 0.05f;
 				Vector3 liftedPosition = transform.position;
-				liftedPosition.y = liftedY;
+				liftedPosition.y += 0.05f;
 				transform.position = liftedPosition;
 				allowJump = 0;
 			}
@@ -88,9 +87,8 @@ public class StickmanController : MonoBehaviour
 		}
 		points = Mathf.FloorToInt(transform.position.x);
 		if (Mathf.FloorToInt(transform.position.x) % 100 > 80 && !hasMadeGround) {
-			float groundX = oldground.transform.position.x + 200;
 			Vector3 groundPosition = oldground.transform.position;
-			groundPosition.x = groundX;
+			groundPosition.x += 200;
 			oldground.transform.position = groundPosition;
 			movedGround = oldground;
 			oldground = newground;
@@ -105,22 +103,20 @@ public class StickmanController : MonoBehaviour
 	
 	public virtual IEnumerator Down (){
 		allow = false;
-		float halfHeight = transform.localScale.y * 0.5f;
 		Vector3 shrunkScale = transform.localScale;
-		shrunkScale.y = halfHeight;
+		shrunkScale.y *= 0.5f;
 		transform.localScale = shrunkScale;
 		yield return new WaitForSeconds(0.5f * (10 / moveSpeed));
 		allow = true;
-		float fullHeight = transform.localScale.y * 2;
 		Vector3 restoredScale = transform.localScale;
-		restoredScale.y = fullHeight;
+		restoredScale.y *= 2;
 		transform.localScale = restoredScale;
 	}
 	
 	public virtual IEnumerator fasterfaster (){
 		while (true) {
 			if (hasStarted) {
-				yield return new WaitForSeconds((float) levelSeconds);
+				yield return new WaitForSeconds(levelSeconds);
 				// Only the speed is capped; the level keeps rising and is logged each period.
 				if (!(moveSpeed > stopmovespeed)) moveSpeed += 1;
 				level++;
