@@ -1,12 +1,12 @@
 using UnityEngine;
 using System;
 
+/// <summary>
+/// Copies the target's x and y plus fixed offsets every frame; z is left unchanged.
+/// </summary>
 [Serializable]
 public class Follow : MonoBehaviour
 {
-	/// <summary>
-	/// Copies the target's x and y plus fixed offsets every frame; z is left unchanged.
-	/// </summary>
 	public Transform follow;
 	public float xdif;
 	public float ydif;
